@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class iCloudIntegration : MonoBehaviour {
+
+  	public bool isICloudAvailable = false;
+
+	// Use this for initialization
+    void Awake()
+    {
+     
+    }    
+}
