@@ -1,5 +1,16 @@
 using UnityEngine;
 
+public enum GameStatus {
+	NotStarted, Running, GameOver, Loose, LevelTransition, NextLevel, BackgroundScrolling, Replay,
+	PlayJackpot, LevelTransitionToStore, ReturningFromJackpot, StoreToLevelTransition,
+	FBToLevelTransition, GalleryToStore, StartToStore
+}
+
+// Just_Achieved (0) is a star earned in this play.
+public enum AchievementStarStatus {
+	Just_Achieved, Already_Achieved, Not_Achieved
+}
+
 /// <summary>
 /// Persists across scene loads; the first instance to run Awake becomes current and later copies
 /// destroy themselves.

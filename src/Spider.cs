@@ -1,5 +1,9 @@
 using UnityEngine;
 
+public enum SpiderMovementType {
+	Preview_Going_Down, Preview_Going_Up, Attack_Going_Down, Attack_Going_Up
+}
+
 [RequireComponent(typeof(AudioSource))]
 public class Spider : MonoBehaviour {
 	SpiderMovementType movementType;

@@ -2,6 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections;
 
+public enum ZonsterNodeType {
+	Regular, MisteryBox, CatTreat, EightBall
+}
+
 /// <summary>
 /// A falling creature that joins the pile, either on the paddle or by a fixed joint to another
 /// creature already in the pile.
