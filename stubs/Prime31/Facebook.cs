@@ -1,6 +1,7 @@
 // Stand-in for Prime31's Facebook plug-ins, a sign-in service: no network. A login opens a session
 // with the permissions asked for, reauthorizing adds the publish ones, each raising its event on a
-// later frame; postImage sends nothing anywhere, logs the post and answers with no error.
+// later frame; postImage sends nothing anywhere, logs the post and answers with no error. Only a
+// test's own call makes it refuse logins and posts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,6 +17,7 @@ public static class FacebookManager
 	public static event Action reauthorizationSucceededEvent;
 	public static event Action sessionOpenedEvent;
 
+	internal static void LoginFailed(string error) { if (loginFailedEvent != null) loginFailedEvent(error); }
 	internal static void SessionOpened() { if (sessionOpenedEvent != null) sessionOpenedEvent(); }
 	internal static void Reauthorized() { if (reauthorizationSucceededEvent != null) reauthorizationSucceededEvent(); }
 	internal static void ReauthorizationFailed(string error) { if (reauthorizationFailedEvent != null) reauthorizationFailedEvent(error); }
@@ -24,6 +26,10 @@ public static class FacebookManager
 public static class FacebookBinding
 {
 	static List<string> session;
+	internal static bool refused;
+
+	// For a test's own call only: later logins and posts are refused.
+	public static void SetRefusedForTest(bool value) { refused = value; }
 
 	public static void init() { }
 	public static bool isSessionValid() { return session != null; }
@@ -31,7 +37,12 @@ public static class FacebookBinding
 
 	public static void loginWithReadPermissions(string[] permissions)
 	{
-		Engine.Later(() => { session = new List<string>(permissions); FacebookManager.SessionOpened(); });
+		Engine.Later(() =>
+		{
+			if (refused) { FacebookManager.LoginFailed("login refused"); return; }
+			session = new List<string>(permissions);
+			FacebookManager.SessionOpened();
+		});
 	}
 
 	public static void reauthorizeWithPublishPermissions(string[] permissions, FacebookSessionDefaultAudience audience)
@@ -63,7 +74,8 @@ public class Facebook
 	public void postImage(byte[] image, string message, Action<string, object> completionHandler)
 	{
 		Debug.Log("Facebook post (not sent): " + image.Length + " bytes, \"" + message + "\"");
-		Engine.Later(() => completionHandler(null, null));
+		string error = FacebookBinding.refused ? "post refused" : null;
+		Engine.Later(() => completionHandler(error, null));
 	}
 }
 

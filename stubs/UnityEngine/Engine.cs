@@ -375,7 +375,6 @@ namespace UnityEngine
     // A real HTTP GET (HttpClient honours HTTP_PROXY); error is set when it fails.
     public class WWW
     {
-        static readonly System.Net.Http.HttpClient http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly System.Threading.Tasks.Task request;
         public string url { get; private set; }
         public string error { get; private set; }
@@ -389,6 +388,7 @@ namespace UnityEngine
             {
                 try
                 {
+                    using var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
                     var response = await http.GetAsync(url);
                     if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
                     else text = await response.Content.ReadAsStringAsync();
