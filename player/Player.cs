@@ -39,7 +39,7 @@ public static class Player
 				case "quit": return false;
 				case "scene": Console.WriteLine(Application.loadedLevelName); return true;
 				case "show": Show(); return true;
-				case "load": Application.LoadLevel(words[1]); Frames(1); return true;
+				case "load": Application.LoadLevel(words[1]); Frames(2); return true;
 				case "frames": Frames(int.Parse(words[1])); return true;
 				case "tilt": Input.acceleration = new Vector3(Number(words[1]), 0, 0); return true;
 				case "click": Click(words[1], words.Length > 2 ? words[2] : null); return true;
@@ -87,7 +87,8 @@ public static class Player
 			if (script == null) { Console.WriteLine("no script in the scene has " + method); return; }
 			script.gameObject.SendMessage(method, button, SendMessageOptions.DontRequireReceiver);
 		}
-		Frames(1);
+		// A scene it loads comes in at the end of the first frame and starts in the second.
+		Frames(2);
 	}
 
 	// One finger, in screen pixels, moved over a few frames and lifted.

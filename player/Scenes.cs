@@ -259,6 +259,7 @@ public static class Scenes
 		GameObject box = Creature("MysteryBox", typeof(ZonsterPhysicsNodeMysteryBox),
 			new[] { Clip("box", 2, true), Clip("to_cattreat", 4, false), Clip("to_eightball", 4, false) });
 		ZonsterPhysicsNodeMysteryBox mystery = box.GetComponent<ZonsterPhysicsNodeMysteryBox>();
+		mystery.initialNodeType = ZonsterNodeType.MisteryBox;
 		mystery.explosionSmoke = smoke;
 		mystery.boxPopSound = Sound("box_pop");
 		mystery.catTreatWinSound = Sound("cat_treat_win");
