@@ -12,7 +12,7 @@ public static class Scenes
 	{
 		Engine.Scenes["Intro"] = Intro;
 		Engine.Scenes["Start"] = MainMenu;
-		Engine.Scenes["Tutorial_1"] = () => Tutorial(1, "GoToTutorial2", "Tilt the device to move the skateboard and catch the zonsters.");
+		Engine.Scenes["Tutorial_1"] = () => Tutorial(1, "GoToTutorial2", "Tilt the device to move the skateboard and catch the creatures.");
 		Engine.Scenes["Tutorial_2"] = () => Tutorial(2, "GoToTutorial3", "Stack them up to the line near the top to clear the floor.");
 		Engine.Scenes["Tutorial_3"] = () => Tutorial(3, "GoToMainMenu", "Swipe to throw cat treats at the cats before they drop skulls.");
 		Engine.Scenes["CampaignSelect"] = CampaignSelect;
@@ -148,7 +148,7 @@ public static class Scenes
 		GameObject menu = Obj("MainMenu");
 		UIManager manager = menu.AddComponent<UIManager>();
 		GameObject bubble = Obj("ChatBubble", 300, 650);
-		Label("lblChat", "Help! The zonsters got loose. Catch them!", 300, 650, bubble).alpha = 0;
+		Label("lblChat", "Help! The creatures got loose. Catch them!", 300, 650, bubble).alpha = 0;
 		manager.chatBubble = bubble.AddComponent<UITweener>();
 		manager.chatBubble.duration = 1.5f;
 		manager.chatBubble.eventReceiver = menu;
@@ -302,7 +302,7 @@ public static class Scenes
 		spiderScript.appearSound = Sound("spider_appear");
 		spiderScript.attackSound = Sound("spider_attack");
 
-		GameObject emily = Prefab("EmilySkating");
+		GameObject emily = Prefab("Skater");
 		Box(emily, 120, 150);
 		Animator(emily, "skate", Clip("skate", 4, true));
 		Transform[] emilyWheels = Wheels(emily);

@@ -111,8 +111,8 @@ public class EnemyTests : PlayerTest
 	public void TheSkaterHoldsTheLevelTimerWithTheBreakMessageAndTheThrowsGoOnAfterHer()
 	{
 		PlayLevel(1);
-		Assert.NotNull(Find("EmilySkating(Clone)"));
-		Assert.True(Until(() => Find("EmilySkating(Clone)") == null, 300));
+		Assert.NotNull(Find("Skater(Clone)"));
+		Assert.True(Until(() => Find("Skater(Clone)") == null, 300));
 		Assert.Equal(0f, GameController.current.CurrentLevelDuration());
 		Assert.True(Until(() => Object.FindObjectsOfType(typeof(ZonsterPhysicsNode)).Length > 0, 600));
 

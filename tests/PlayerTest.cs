@@ -87,6 +87,40 @@ public abstract class PlayerTest : IDisposable
 		return node;
 	}
 
+	// A local server standing in for the internet, reached through the proxy setting
+	// (as HTTP_PROXY sets it); it answers every request.
+	protected static IDisposable LocalInternet()
+	{
+		var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		listener.Start();
+		System.Net.IWebProxy proxy = System.Net.Http.HttpClient.DefaultProxy;
+		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)listener.LocalEndpoint).Port);
+		System.Threading.Tasks.Task.Run(() =>
+		{
+			try
+			{
+				while (true)
+					using (var client = listener.AcceptTcpClient())
+					using (var stream = client.GetStream())
+					{
+						var reader = new StreamReader(stream);
+						while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+						byte[] answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 2\r\nConnection: close\r\n\r\nok");
+						stream.Write(answer, 0, answer.Length);
+					}
+			}
+			catch (Exception) { }
+		});
+		return new Closing(() => { listener.Stop(); System.Net.Http.HttpClient.DefaultProxy = proxy; });
+	}
+
+	class Closing : IDisposable
+	{
+		readonly Action close;
+		public Closing(Action close) { this.close = close; }
+		public void Dispose() { close(); }
+	}
+
 	// Tilts the board under the lowest falling creature, as a player does.
 	protected static void Catch(int frames)
 	{
