@@ -14,7 +14,6 @@ public class StoreKitProduct
 public class StoreKitTransaction
 {
 	public string productIdentifier;
-	public int quantity;
 }
 
 public static class StoreKitManager
@@ -50,7 +49,7 @@ public static class StoreKitBinding
 		bool wasPaid = paid;
 		Engine.Later(() =>
 		{
-			if (wasPaid) StoreKitManager.PurchaseSucceeded(new StoreKitTransaction { productIdentifier = productIdentifier, quantity = quantity });
+			if (wasPaid) StoreKitManager.PurchaseSucceeded(new StoreKitTransaction { productIdentifier = productIdentifier });
 			else StoreKitManager.PurchaseFailed("payment not made (billing stand-in)");
 		});
 	}

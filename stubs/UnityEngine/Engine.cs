@@ -378,8 +378,6 @@ namespace UnityEngine
         readonly System.Threading.Tasks.Task request;
         public string url { get; private set; }
         public string error { get; private set; }
-        public string text { get; private set; }
-        public bool isDone { get { return request.IsCompleted; } }
 
         public WWW(string url)
         {
@@ -391,7 +389,6 @@ namespace UnityEngine
                     using var http = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
                     var response = await http.GetAsync(url);
                     if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
-                    else text = await response.Content.ReadAsStringAsync();
                 }
                 catch (Exception e) { error = e.GetBaseException().Message; }
             });

@@ -34,7 +34,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
-        public bool useGravity = true;
         public float drag;
         public float mass = 1f;
         internal Vector3 force;
@@ -62,7 +61,6 @@ namespace UnityEngine
         public readonly Collider collider;
         internal Collision(Collider other) { collider = other; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
         public Rigidbody rigidbody { get { return collider.rigidbody; } }
     }
 
@@ -104,7 +102,7 @@ namespace UnityEngine
                     t.position = joint.connectedBody.transform.position + joint.offset;
                     continue;
                 }
-                Vector3 a = body.useGravity ? gravity : Vector3.zero;
+                Vector3 a = gravity;
                 ConstantForce cf = body.GetComponent<ConstantForce>();
                 if (cf != null && cf.enabled) a += cf.force / body.mass;
                 a += body.force / body.mass;
