@@ -111,7 +111,7 @@ public class CameraZoom : MonoBehaviour
 
 
 	/// <summary>
-	/// NextLevel is called on every report at or above the mark, not just the first.
+	/// NextLevel is called on every report at or above the mark; only the first finishes the level.
 	/// </summary>
 	public static void SetPileTop(float newTop)
 	{

@@ -190,11 +190,11 @@ public class GameController : MonoBehaviour {
 	
 	/// <summary>
 	/// Treats are saved and achievements calculated before the scene changes, because LoadLevel
-	/// discards this object.
+	/// discards this object. A level is finished once: later calls find the status changed.
 	/// </summary>
 	public void NextLevel()
 	{
-		
+		if(GameStatusManager.current.GetGameStatus() != GameStatus.Running) return;
 		GameStatusManager.current.jackpotPlayed = false;
 		
 		

@@ -165,6 +165,23 @@ public class GameTests : PlayerTest
 	}
 
 	[Fact]
+	public void ACreatureLandingOnTwoStackedCreaturesAtTheWinLineFinishesTheLevelOnce()
+	{
+		PlayLevel(1);
+		Board.transform.position = new Vector3(512, 600, 300);
+		ZonsterPhysicsNode left = Drop(GameController.current.throwObjects[0], 486, 660);
+		ZonsterPhysicsNode right = Drop(GameController.current.throwObjects[0], 538, 660);
+		Assert.True(Until(() => left.touchedThePile && right.touchedThePile, 120));
+		Stack(120);
+		Assert.Equal("LevelTransition", Scene);
+
+		Engine.Reset();
+		Run("load Start");
+		Assert.Equal(2, Data.CurrentGameLevel());
+		Assert.Equal("1,0,0", Saved.levelAchievementLine);
+	}
+
+	[Fact]
 	public void PastTheLastLevelTheWinPanelShowsAndTheStatisticsFollow()
 	{
 		PlayLevel(50);
