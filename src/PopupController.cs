@@ -353,8 +353,9 @@ public class PopupController : MonoBehaviour
 			int c = GameDataManager.current.GetPlayerData().numberOfCatTreats;
 			print("Number of Cat Treat : "	 + c);
 			
-			// Deduct the 200-treat unlock price directly on the player data.
+			// Deduct the 200-treat unlock price directly on the player data, and save it.
 			GameDataManager.current.GetPlayerData().numberOfCatTreats = GameDataManager.current.GetPlayerData().numberOfCatTreats - 200;
+			GameDataManager.current.Save();
 			
 			print("Number of Cat Treat New : "	 + GameDataManager.current.GetPlayerData().numberOfCatTreats);
 			
