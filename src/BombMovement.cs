@@ -78,9 +78,11 @@ public class BombMovement : MonoBehaviour
 			} else {
 				travelTime += Time.deltaTime / travelDamp;
 				// Fall distance follows ½·g·t², with time slowed by travelDamp and the whole value
-				// divided by the game's gravity factor so bombs fall more gently than creatures.
+				// divided by the game's gravity factor so bombs fall more gently than creatures; each
+				// frame moves the bomb by the distance added since the last one.
+				float previousDistance = travelDistance;
 				travelDistance = 0.5f * Physics.gravity.magnitude * travelTime * travelTime / gravityReset;
-				trans.position -= new Vector3(0, travelDistance, 0);
+				trans.position -= new Vector3(0, travelDistance - previousDistance, 0);
 				
 				if (trans.position.y < -300)
 				{

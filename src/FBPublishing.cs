@@ -31,9 +31,6 @@ public class FBPublishing : MonoBehaviour
 	private void Awake()
     {
 		isIntenetAvailable = false;
-        // The check request starts in Awake, and the coroutine only waits for it to finish, so a
-        // second share reuses the same finished result.
-        www = new WWW ("http://www.google.com");		
         FacebookBinding.init();
     }
     private void Start()
@@ -47,6 +44,8 @@ public class FBPublishing : MonoBehaviour
 	/// </summary>
 	private IEnumerator checkConniction( string FileName ) 
 	{
+		// Each share makes its own check request, so one made while offline is not reused.
+		www = new WWW ("http://www.google.com");
 		yield return www;
 		
 		Debug.Log("www");
@@ -240,9 +239,12 @@ public class FBPublishing : MonoBehaviour
         if( error != null )
         {
             Debug.LogError( error );
-			// On error the share prompt and button come back so the user can try again.
-			FBMessage.text = "Do you want to share your stack progress\n with your Facebook friends ?";
-			FBPublishBtn.SetActive(true);
+			// On error the share prompt and button come back so the user can try again, while they
+			// still exist.
+			if(FBMessage != null && FBPublishBtn != null){
+				FBMessage.text = "Do you want to share your stack progress\n with your Facebook friends ?";
+				FBPublishBtn.SetActive(true);
+			}
         }
         else
         {

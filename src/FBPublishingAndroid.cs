@@ -30,8 +30,6 @@ public class FBPublishingAndroid : MonoBehaviour
 	private void Awake()
     {
 		isIntenetAvailable = false;
-        // The request starts once per component, and every later share waits on that same request.
-        www = new WWW ("http://www.google.com");		
         FacebookAndroid.init( true );
     }
     private void Start()
@@ -41,6 +39,8 @@ public class FBPublishingAndroid : MonoBehaviour
 	
 	private IEnumerator checkConniction( string FileName ) 
 	{
+		// Each share makes its own check request, so one made while offline is not reused.
+		www = new WWW ("http://www.google.com");
 		yield return www;
 
 		Debug.Log("www");
@@ -109,9 +109,9 @@ public class FBPublishingAndroid : MonoBehaviour
 		
         Prime31.Utils.logObject( permissions );
 		
-		// Publish permission is set to true without checking the session, so opening a session
-		// skips the reauthorization branch and posts directly.
-		_hasPublishPermission = true; 
+		// A login asks for read permissions only, so publish permission is read from the session
+		// and, when missing, the pending post goes through the reauthorization.
+		_hasPublishPermission = FacebookAndroid.getSessionPermissions().Contains( "publish_actions" ); 
 		
 		_hasPublishActions = FacebookAndroid.getSessionPermissions().Contains( "publish_actions" );
 		Debug.Log(">>>>>>>>>> _hasPublishPermission : " + _hasPublishPermission + "sessionOpenedEvent2: " + RetryCounter + "_hasPublishActions : " + _hasPublishActions + " isPostImage : " + isPostImage);
@@ -126,7 +126,7 @@ public class FBPublishingAndroid : MonoBehaviour
 	private void reauthorizationSucceededEvent()
     {
         Debug.Log( "reauthorizationSucceededEvent" );
-		// Publish permission is again set to true unconditionally; the post still needs
+		// A granted reauthorization sets publish permission to true; the post still needs
 		// publish_actions to be present.
 		_hasPublishPermission = true; 
 		
@@ -237,8 +237,10 @@ public class FBPublishingAndroid : MonoBehaviour
         if( error != null )
         {
             Debug.LogError( error );
-			FBMessage.text = "Do you want to share your stack progress\n with your Facebook friends ?";
-			FBPublishBtn.SetActive(true);
+			if(FBMessage != null && FBPublishBtn != null){
+				FBMessage.text = "Do you want to share your stack progress\n with your Facebook friends ?";
+				FBPublishBtn.SetActive(true);
+			}
         }
         else
         {

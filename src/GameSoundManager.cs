@@ -32,7 +32,7 @@ public class GameSoundManager : MonoBehaviour {
 	void Start()
 	{
 		// Two added sources: one loops the music and one plays effects, so effects never cut the
-		// music.
+		// music. The music starts unless the HUD's Start has already stopped it.
 		baseAudioSource =  gameObject.AddComponent<AudioSource>() as AudioSource;
 		
 		baseAudioSource.clip = CalculateGameMusicClip();
@@ -40,7 +40,10 @@ public class GameSoundManager : MonoBehaviour {
 		baseAudioSource.pitch = 1.0f;
 		baseAudioSource.volume = volume;
 		baseAudioSource.loop = true;
-		baseAudioSource.Play();
+		if(!backgroundMusicStopped)
+		{
+			baseAudioSource.Play();
+		}
 		
 		
 		// Read once at start from the level data of the current level.
@@ -49,8 +52,6 @@ public class GameSoundManager : MonoBehaviour {
 		bReduceVolume = false;
 		
 		otherAudioSource = gameObject.AddComponent<AudioSource>();
-		
-		backgroundMusicStopped = false;
 	}
 	
 	/// <summary>
@@ -110,8 +111,10 @@ public class GameSoundManager : MonoBehaviour {
 	{
 		bReduceVolume = true;
 	
-		// This value becomes the divisor of the per-frame fade step in Update.
+		// This value becomes the divisor of the per-frame fade step in Update, which grows with the
+		// time since this call.
 		timeToReduceVolume = remainingTime*100;
+		timeTimeVolumeGoDown = Time.realtimeSinceStartup;
 		
 		
 	}
@@ -151,7 +154,8 @@ public class GameSoundManager : MonoBehaviour {
 	public void StopBackgroundMusic()
 	{
 		backgroundMusicStopped = true;
-		baseAudioSource.Stop();
+		// Before Start there is no music source yet, and the flag keeps Start from playing.
+		if(baseAudioSource) baseAudioSource.Stop();
 	}
 	
 	public void StartBackgroundMuisc()

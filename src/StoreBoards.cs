@@ -88,6 +88,7 @@ public class StoreBoards : MonoBehaviour {
 					Debug.Log(">>>>>>>>>>>>> "+i+"UnlockedBoards : "+UnlockedBoards[i]);
 					
 					ImgBtnSkBoards[i].isEnabled = true;
+					ImgBtnSkBoards[i].target.spriteName = ImagesUnlockedBoards[i-1];
                                         ImgBtnSkBoards[i].normalSprite = ImagesUnlockedBoards[i-1];
                                         ImgBtnSkBoards[i].hoverSprite = ImagesUnlockedBoards[i-1];
                                         ImgBtnSkBoards[i].pressedSprite = ImagesUnlockedBoards[i-1];

@@ -101,7 +101,7 @@ public class ZonsterPhysicsNode : MonoBehaviour {
     public virtual void FixedUpdate()
     {
         // The landing wobble takes priority, so bomb shrink waits until the wobble finishes.
-        if (itemScaling && !itemScalingDone)
+        if (itemScaling)
         {
             scaleStepSize = Time.deltaTime * scalingRate;
             anim.gameObject.transform.localScale += scaleDirection * new Vector3(scaleStepSize, scaleStepSize, scaleStepSize);
@@ -239,14 +239,14 @@ public class ZonsterPhysicsNode : MonoBehaviour {
         if (myFJoints.Length > 0)
         {
             foreach (FixedJoint fj in myFJoints)
-                if (fj.rigidbody == otherZonster.gameObject.rigidbody)
+                if (fj.connectedBody == otherZonster.gameObject.rigidbody)
                     return true;
         }
         FixedJoint[] otherZonstersFJoints = otherZonster.gameObject.rigidbody.GetComponents<FixedJoint>();
         if (otherZonstersFJoints.Length > 0)
         {
             foreach (FixedJoint otherFj in otherZonstersFJoints)
-                if (otherFj.rigidbody == gameObject.rigidbody)
+                if (otherFj.connectedBody == gameObject.rigidbody)
                     return true;
         }
         return false;
@@ -265,7 +265,7 @@ public class ZonsterPhysicsNode : MonoBehaviour {
         if (myFJoints.Length > 0)
         {
             foreach (FixedJoint fj in myFJoints)
-                if (fj.rigidbody == otherZonster.gameObject.rigidbody)
+                if (fj.connectedBody == otherZonster.gameObject.rigidbody)
                 {
                     if (myFJoints.Length == 1)
                     {
@@ -339,7 +339,8 @@ public class ZonsterPhysicsNode : MonoBehaviour {
 				
 				GameController.current.UpdateZonsterCountInHUD();
 			}
-			// Set even when no joint forms, so a later landing never starts the wobble.
+			// Set even when no joint forms, so a later landing never starts the wobble; one already
+			// started runs on while itemScaling holds.
 			itemScalingDone = true;
 			
         }else if(other.gameObject.tag == "tag_Zonster"){
@@ -354,9 +355,7 @@ public class ZonsterPhysicsNode : MonoBehaviour {
 				ConnectObjectsWithJoint(other);
 				jointsSolidified = true;
 				
-				// jointsSolidified was just set true, so this branch never runs; landing on the
-				// pile never wobbles.
-				if(!touchedThePile && !jointsSolidified && !itemScalingDone){
+				if(!touchedThePile && !itemScalingDone){
             		itemScaling = true;
 				}
 				if(!touchedThePile){

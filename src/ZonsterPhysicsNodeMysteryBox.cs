@@ -75,10 +75,10 @@ public class ZonsterPhysicsNodeMysteryBox : ZonsterPhysicsNode
 		
 		if(!touchedThePile){
 			// Spins only while falling and stops once it lands.
-			trans.Rotate(0.0f, 0.0f, trans.rotation.z + Time.deltaTime * rotationSpeed);
+			trans.Rotate(0.0f, 0.0f, Time.deltaTime * rotationSpeed);
 		}
 		
-        if (itemScaling && !itemScalingDone)
+        if (itemScaling)
         {
             scaleStepSize = Time.deltaTime * scalingRate;
             anim.gameObject.transform.localScale += scaleDirection * new Vector3(scaleStepSize, scaleStepSize, scaleStepSize);
@@ -168,7 +168,7 @@ public class ZonsterPhysicsNodeMysteryBox : ZonsterPhysicsNode
 				ConnectObjectsWithJoint(other);
 				jointsSolidified = true;
 				
-				if(!touchedThePile && !jointsSolidified && !itemScalingDone){
+				if(!touchedThePile && !itemScalingDone){
             		itemScaling = true;
 				}
 				

@@ -27,7 +27,8 @@ public class EnemyTests : PlayerTest
 		Transform bomb = Find("Bomb(Clone)").transform;
 		float y = bomb.position.y;
 		Run("frames 60");
-		Assert.True(bomb.position.y < y);
+		// After its pulse it falls ½·g·t² at half time: some 11 units in its first 56 frames.
+		Assert.InRange(y - bomb.position.y, 5f, 15f);
 	}
 
 	[Fact]

@@ -106,6 +106,7 @@ public class GameTests : PlayerTest
 	{
 		PlayLevel(1, level => level.zonsterThrowMinInterval = level.zonsterThrowMaxInterval = 1000);
 		ZonsterPhysicsNode bottom = Stack(60), top = Stack(120);
+		Assert.True(top.DidTheyFormAJoint(bottom) && bottom.DidTheyFormAJoint(top));
 		var box = (GameObject)Object.Instantiate(GameController.current.mysteryBox, new Vector3(Board.transform.position.x, 700, 300), Quaternion.identity);
 		box.SendMessage("SetHiddenObjectType", ZonsterNodeType.EightBall, SendMessageOptions.DontRequireReceiver);
 		for (int i = 0; i < 60 && box; i++) Catch(20);
@@ -140,7 +141,10 @@ public class GameTests : PlayerTest
 		Run("frames 2");
 		Assert.True(Find("PanelLose").activeSelf);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.True(Music.volume < 0.05f);
+		// The music fades out over some three seconds from the loss.
+		Assert.True(Music.volume < 0.05f && Music.volume > 0.04f);
+		Run("frames 150");
+		Assert.InRange(Music.volume, 0.001f, 0.03f);
 		Assert.True(Until(() => Scene == "GameStatistics", 200));
 		Assert.Equal(1f, Time.timeScale);
 	}

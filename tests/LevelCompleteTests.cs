@@ -89,6 +89,13 @@ public class LevelCompleteTests : PlayerTest
 		Run("click btnInternetExit");
 		Assert.True(Active("PanelLevelComplete"));
 		Assert.False(Active("PanelInternetMessage"));
+
+		// Once the network is back, the next share checks again and posts.
+		using (LocalInternet())
+		{
+			Run("click btnShare", "frames 130", "click btnFBPublish");
+			Assert.True(Until(() => Text("lblFBMessage") == "Successfully published to Facebook.", 30));
+		}
 	}
 
 	[Fact]
@@ -96,9 +103,12 @@ public class LevelCompleteTests : PlayerTest
 	{
 		using (LocalInternet())
 		{
+			FBPublishingAndroid.isFBLoggedIn = false;
 			Finish(new[] { AchievementStarStatus.Just_Achieved, AchievementStarStatus.Not_Achieved, AchievementStarStatus.Not_Achieved });
 			Run("click btnShare", "frames 130", "click btnFBPublish");
 			Assert.True(Until(() => Text("lblFBMessage") == "Successfully published to Facebook.", 30));
+			// The login asks for read permissions only; publishing asks for more before the post.
+			Assert.Contains("publish_actions", FacebookBinding.getSessionPermissions());
 			long bytes = new FileInfo(Path.Combine(saves, GameStatusManager.SCREENSHOT_FILENAME_STATISTICS)).Length;
 			Assert.Contains("Facebook post (not sent): " + bytes + " bytes", Log);
 			Assert.False(Active("btnFBPublish"));
