@@ -68,9 +68,9 @@ public class LevelTransitionUIManager : MonoBehaviour {
 			GA.API.Design.NewEvent("ZH_NextLevel:"+ (GameDataManager.current.CurrentGameLevel()-1) );
 		}
 		
-		// Bonus stars show only if the jackpot has not been played and the third star has status
-		// 0, the value treated below as earned this play.
-		if(GameStatusManager.current.jackpotPlayed==false && (int)(GameStatusManager.current.starDisplayInfo[2])==0){
+		// Bonus stars show only if the jackpot has not been played and the third star was earned in
+		// this play.
+		if(GameStatusManager.current.jackpotPlayed==false && GameStatusManager.current.starDisplayInfo[2]==AchievementStarStatus.Just_Achieved){
 			NGUITools.SetActive(bonusStars,true);
 		}else{
 			NGUITools.SetActive(bonusStars,false);
@@ -154,20 +154,20 @@ public class LevelTransitionUIManager : MonoBehaviour {
 	void DisplayAchievementStars(){
 		AchievementStarStatus[] starStatusArray=GameStatusManager.current.CurrentLevelAchievementStarStatus();
 		
-			// Status 0 and Already_Achieved both show a full star.
-			if((int)(starStatusArray[0])==0 || starStatusArray[0]==AchievementStarStatus.Already_Achieved){
+			// Just_Achieved and Already_Achieved both show a full star.
+			if(starStatusArray[0]==AchievementStarStatus.Just_Achieved || starStatusArray[0]==AchievementStarStatus.Already_Achieved){
 				achievement1.spriteName="achiev_starFull";
 			}else{
 				achievement1.spriteName="achiev_starEmpty";
 			}
 			
-			if((int)(starStatusArray[1])==0 || starStatusArray[1]==AchievementStarStatus.Already_Achieved){
+			if(starStatusArray[1]==AchievementStarStatus.Just_Achieved || starStatusArray[1]==AchievementStarStatus.Already_Achieved){
 				achievement2.spriteName="achiev_starFull";
 			}else{
 				achievement2.spriteName="achiev_starEmpty";
 			}
 			
-			if((int)(starStatusArray[2])==0){
+			if(starStatusArray[2]==AchievementStarStatus.Just_Achieved){
 				achievement3.spriteName="achiev_starFull";
 			}else if(starStatusArray[2]==AchievementStarStatus.Already_Achieved){
 				achievement3.spriteName="achiev_starFull";
@@ -177,7 +177,7 @@ public class LevelTransitionUIManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs only in the LevelTransition state. Stars not at status 0 are skipped straight to the
+	/// Runs only in the LevelTransition state. Stars not just achieved are skipped straight to the
 	/// next one. After an animated star, the next step waits for the length of its "StarAnimation"
 	/// clip, so each star's Animation must have that clip. Star 3 ends the chain.
 	/// </summary>
@@ -186,7 +186,7 @@ public class LevelTransitionUIManager : MonoBehaviour {
 			AchievementStarStatus[] starStatusArray=GameStatusManager.current.CurrentLevelAchievementStarStatus();
 
 			if(animationLevel==1){
-				if((int)(starStatusArray[0])==0){
+				if(starStatusArray[0]==AchievementStarStatus.Just_Achieved){
 					Animation animComp=achievement1.GetComponent<Animation>();
 
 					audio.PlayOneShot(achievement_1_Clip,0.1f);
@@ -198,7 +198,7 @@ public class LevelTransitionUIManager : MonoBehaviour {
 				}
 				
 			}else if(animationLevel==2){
-				if((int)(starStatusArray[1])==0){
+				if(starStatusArray[1]==AchievementStarStatus.Just_Achieved){
 					Animation animComp=achievement2.GetComponent<Animation>();
 
 					audio.PlayOneShot(achievement_2_Clip,0.1f);
@@ -209,7 +209,7 @@ public class LevelTransitionUIManager : MonoBehaviour {
 				}
 				
 			}else if(animationLevel==3){				
-				if((int)(starStatusArray[2])==0){
+				if(starStatusArray[2]==AchievementStarStatus.Just_Achieved){
 					Animation animComp=achievement3.GetComponent<Animation>();
 					
 					audio.PlayOneShot(achievement_3_Clip,0.1f);
