@@ -79,7 +79,7 @@ public class BoatMovement : MonoBehaviour
 	{	
 		if (GameStatusManager.current.IsGameRunning())	
 		{			
-			moveInput = Input.GetAxis("Horizontal") * Time.deltaTime * movingSpeed;;
+			moveInput = Input.GetAxis("Horizontal") * Time.deltaTime * movingSpeed;
 			float accelerationX = Input.acceleration.x;
 			// This overwrites the keyboard value from the line above, so only the device tilt
 			// steers the board; speed scales with the level factor and the paddle type factor, and

@@ -46,7 +46,7 @@ public class BombMovement : MonoBehaviour
 		// The pulse grows to 170% of the prefab scale, e.g. 1.0 peaks at 1.7, after starting at
 		// half size.
 		maxScale = baseScale + (baseScale * scalePercentage);
-		scaleDirection = BombMovement.ScaleStatus.Scale_Up;
+		scaleDirection = ScaleStatus.Scale_Up;
 		trans.localScale = new Vector3(baseScale*0.5f, baseScale*0.5f, baseScale*0.5f);
 		gravityReset = GameDataManager.current.GameGravityFactor();
 	}

@@ -33,7 +33,7 @@ public class GameSoundManager : MonoBehaviour {
 	{
 		// Two added sources: one loops the music and one plays effects, so effects never cut the
 		// music. The music starts unless the HUD's Start has already stopped it.
-		baseAudioSource =  gameObject.AddComponent<AudioSource>() as AudioSource;
+		baseAudioSource =  gameObject.AddComponent<AudioSource>();
 		
 		baseAudioSource.clip = CalculateGameMusicClip();
 		

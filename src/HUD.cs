@@ -47,8 +47,7 @@ public class HUD : MonoBehaviour
         NGUITools.SetActive(btnStartBackMusic, false);
         NGUITools.SetActive(lblTakeABreak, false);
 
-        GameDataManager gameDataManager = GameDataManager.current;
-        zonsterCountForAchievement = gameDataManager.GetLevelData(GameDataManager.current.CurrentGameLevel()).levelCompleteZonsterCount;
+        zonsterCountForAchievement = GameDataManager.current.GetLevelData(GameDataManager.current.CurrentGameLevel()).levelCompleteZonsterCount;
         lblZonsterCount.text = "0/" + zonsterCountForAchievement;
 
         lblZonsterMisses.text = string.Empty + GameController.current.GetNumberOfMissesForLevel();
@@ -323,8 +322,7 @@ public class HUD : MonoBehaviour
 
     void GetStarAchievementData()
     {
-        GameDataManager gameDataManager = GameDataManager.current;
-        LevelData ld = gameDataManager.GetLevelData(GameDataManager.current.CurrentGameLevel());
+        LevelData ld = GameDataManager.current.GetLevelData(GameDataManager.current.CurrentGameLevel());
         lblAchievement2.text = "Collect " + ld.levelCompleteZonsterCount + " Zonsters";
 
         // levelCompleteTime is in fractional minutes. For example, 1.5 gives minutes 1 and seconds

@@ -345,7 +345,7 @@ public class ZonsterPhysicsNode : MonoBehaviour {
 			
         }else if(other.gameObject.tag == "tag_Zonster"){
 	
-			ZonsterPhysicsNode otherZonsterNode = (ZonsterPhysicsNode)other.gameObject.GetComponent(typeof(ZonsterPhysicsNode));
+			ZonsterPhysicsNode otherZonsterNode = other.gameObject.GetComponent<ZonsterPhysicsNode>();
 			
 			// Joins only to a creature already in the pile, and only once per pair.
 			if (otherZonsterNode.isConnectionPossible && !DidTheyFormAJoint(otherZonsterNode) && otherZonsterNode.touchedThePile){

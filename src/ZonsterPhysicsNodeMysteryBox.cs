@@ -159,7 +159,7 @@ public class ZonsterPhysicsNodeMysteryBox : ZonsterPhysicsNode
 			
         }else if(other.gameObject.tag == "tag_Zonster"){
 	
-			ZonsterPhysicsNode otherZonsterNode = (ZonsterPhysicsNode)other.gameObject.GetComponent(typeof(ZonsterPhysicsNode));
+			ZonsterPhysicsNode otherZonsterNode = other.gameObject.GetComponent<ZonsterPhysicsNode>();
 			
 			if (otherZonsterNode.isConnectionPossible && !DidTheyFormAJoint(otherZonsterNode) && otherZonsterNode.touchedThePile){
                 
@@ -208,7 +208,7 @@ public class ZonsterPhysicsNodeMysteryBox : ZonsterPhysicsNode
 
 		  Vector3 o = trans.position;
 		  
-		  Quaternion angle = Quaternion.Euler(0, 0, (float)UnityEngine.Random.Range(0, 360));
+		  Quaternion angle = Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 360));
 		  
 		  float g = Physics.gravity.magnitude;
 		  // Peak rise is random between the current y and the screen top.
