@@ -168,8 +168,8 @@ public class CatAtTop : MonoBehaviour {
 		}
 		else if (frame.eventInfo.Equals("bend_droup") && catStatus == TopCatStatus.thorw) {
 			audio.PlayOneShot(skullDropSound, 0.2f);
-			// The bomb spawns half a collider height below the cat at a fixed z of 300.
-			GameController.current.DroupBomb(new Vector3(trans.position.x, trans.position.y - bombDroupYAdjustment, 300.0f));
+			// The bomb spawns half a collider height below the cat, on the moving objects' plane.
+			GameController.current.DroupBomb(new Vector3(trans.position.x, trans.position.y - bombDroupYAdjustment, GameController.movingZPlane));
 		}
 		else if (frame.eventInfo.Equals("bend_up") && catStatus == TopCatStatus.thorw) {
 			PickActionTime();

@@ -33,11 +33,11 @@ public class CatAtTopManager : MonoBehaviour {
 				if (sideModifier > 0) {
 					// Each cat on a side sits one of its own widths past the previous edge, so
 					// cats on the same side never overlap at spawn.
-					position = new Vector3(leftStart - catPreafab.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catPreafab.transform.collider.bounds.size.y * catYPositionShiftPercentage,  380.0f);
+					position = new Vector3(leftStart - catPreafab.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catPreafab.transform.collider.bounds.size.y * catYPositionShiftPercentage,  GameController.TOP_CAT_Z);
 					leftStart -= catPreafab.transform.collider.bounds.size.x;
 				}
 				else {
-					position = new Vector3(rightStart + catPreafab.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catPreafab.transform.collider.bounds.size.y * catYPositionShiftPercentage,  380.0f);
+					position = new Vector3(rightStart + catPreafab.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catPreafab.transform.collider.bounds.size.y * catYPositionShiftPercentage,  GameController.TOP_CAT_Z);
 					rightStart += catPreafab.transform.collider.bounds.size.x;
 				}
 				sideModifier = sideModifier * -1;

@@ -87,12 +87,12 @@ public class FingerTouchManager : MonoBehaviour {
 	
 	private void EndTracking(FingerTouchTracker tracker) {
 		
-		// Both points are projected at the top cats' depth (380), so the swipe and the cats lie on
+		// Both points are projected at the top cats' depth, so the swipe and the cats lie on
 		// one plane for the angle test.
-		Vector3 startPos = Camera.main.ScreenToWorldPoint(new Vector3(tracker.startPoint.x,tracker.startPoint.y,380f));
-		Vector3 endPos = Camera.main.ScreenToWorldPoint(new Vector3(tracker.endPoint.x,tracker.endPoint.y,380f));
-		startPos.z=380f;
-		endPos.z=380f;
+		Vector3 startPos = Camera.main.ScreenToWorldPoint(new Vector3(tracker.startPoint.x,tracker.startPoint.y,GameController.TOP_CAT_Z));
+		Vector3 endPos = Camera.main.ScreenToWorldPoint(new Vector3(tracker.endPoint.x,tracker.endPoint.y,GameController.TOP_CAT_Z));
+		startPos.z=GameController.TOP_CAT_Z;
+		endPos.z=GameController.TOP_CAT_Z;
 		// With no treats left nothing is thrown, but the tracker is still removed.
 		if(GameController.current.CurrentCatTreats() > 0)
 		{

@@ -17,7 +17,7 @@ public class SpiderManager : MonoBehaviour {
 		}
 		
 		// The spawn row sits at the top edge of the screen. Spiders are placed relative to it.
-		transform.position = new Vector3(0, CameraZoom.GetScreenHeight(), 300f);
+		transform.position = new Vector3(0, CameraZoom.GetScreenHeight(), GameController.movingZPlane);
 		
 		LevelData levelData = GameDataManager.current.GetLevelData(GameDataManager.current.CurrentGameLevel());
 		spiderAttackMinTime = levelData.spiderAttackMinTime;

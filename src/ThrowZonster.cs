@@ -87,7 +87,7 @@ public class ThrowZonster : MonoBehaviour
 		
 		if(Random.Range(1.0f,100.0f) < GameDataManager.current.MysteryBoxThrowProbability())
 		{
-			spinObject = (GameObject)Instantiate(GameController.current.mysteryBox, new Vector3(trans.position.x, trans.position.y, 300f), throwingAngle);
+			spinObject = (GameObject)Instantiate(GameController.current.mysteryBox, new Vector3(trans.position.x, trans.position.y, GameController.movingZPlane), throwingAngle);
 			
 			if(Random.Range(1.0f, 100.0f) < GameDataManager.current.EightBallSpawnProbability())
 			{
@@ -102,7 +102,7 @@ public class ThrowZonster : MonoBehaviour
 		}
 		else
 		{
-			spinObject = (GameObject) Instantiate(GameController.current.throwObjects[pickZonster], new Vector3(trans.position.x, trans.position.y, 300f), throwingAngle);
+			spinObject = (GameObject) Instantiate(GameController.current.throwObjects[pickZonster], new Vector3(trans.position.x, trans.position.y, GameController.movingZPlane), throwingAngle);
 		}
 		
 		if(pickZonster != 4)
