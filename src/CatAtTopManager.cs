@@ -28,20 +28,20 @@ public class CatAtTopManager : MonoBehaviour {
 			leftStart -= modifier;
 			rightStart += modifier;
 			for (int i = 0; i < numCats; i++) {
-				GameObject catPreafab = (GameObject) Instantiate (topCats[currentTopCatIndex], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+				GameObject catInstance = (GameObject) Instantiate (topCats[currentTopCatIndex], new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 				Vector3 position;
 				if (sideModifier > 0) {
 					// Each cat on a side sits one of its own widths past the previous edge, so
 					// cats on the same side never overlap at spawn.
-					position = new Vector3(leftStart - catPreafab.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catPreafab.transform.collider.bounds.size.y * catYPositionShiftPercentage,  GameController.TOP_CAT_Z);
-					leftStart -= catPreafab.transform.collider.bounds.size.x;
+					position = new Vector3(leftStart - catInstance.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catInstance.transform.collider.bounds.size.y * catYPositionShiftPercentage,  GameController.TOP_CAT_Z);
+					leftStart -= catInstance.transform.collider.bounds.size.x;
 				}
 				else {
-					position = new Vector3(rightStart + catPreafab.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catPreafab.transform.collider.bounds.size.y * catYPositionShiftPercentage,  GameController.TOP_CAT_Z);
-					rightStart += catPreafab.transform.collider.bounds.size.x;
+					position = new Vector3(rightStart + catInstance.transform.collider.bounds.size.x, CameraZoom.GameWinPileHeight() + catInstance.transform.collider.bounds.size.y * catYPositionShiftPercentage,  GameController.TOP_CAT_Z);
+					rightStart += catInstance.transform.collider.bounds.size.x;
 				}
 				sideModifier = sideModifier * -1;
-				catPreafab.transform.position = position;
+				catInstance.transform.position = position;
 				currentTopCatIndex++;
 				if (currentTopCatIndex >= numTopCats) {
 					currentTopCatIndex = 0;	

@@ -92,9 +92,9 @@ public class GameController : MonoBehaviour {
 	{
 		GameObject tempPaddle = (GameObject)Instantiate(playerPaddles[GameDataManager.current.GetCurrentPlayerPaddleIndex()], new Vector3(CameraZoom.GetScreenWidth()/2, CameraZoom.GetScreenHeight(), GameController.movingZPlane), Quaternion.identity);
 		
-		BoatMovement tempBootMovement = tempPaddle.GetComponent<BoatMovement>();
+		BoatMovement tempBoatMovement = tempPaddle.GetComponent<BoatMovement>();
 		
-		tempBootMovement.SetPaddleTypeSpeed(paddleSpeedFactors[GameDataManager.current.GetCurrentPlayerPaddleIndex()]);
+		tempBoatMovement.SetPaddleTypeSpeed(paddleSpeedFactors[GameDataManager.current.GetCurrentPlayerPaddleIndex()]);
 		
 		
 	}

@@ -87,7 +87,7 @@ public class PopupController : MonoBehaviour
 	/// </summary>
 	/// 
 
-	public void functn(int ID, UISprite frame, UISprite star, UISprite cat, UILabel earnMsg, UILabel starCountMsg, UILabel cat200Msg, GameObject galleyButton)
+	public void ShowPopup(int ID, UISprite frame, UISprite star, UISprite cat, UILabel earnMsg, UILabel starCountMsg, UILabel cat200Msg, GameObject galleyButton)
 	{
 		// The gallery string holds one comma-separated "0"/"1" flag per picture, with picture ID
 		// at index ID-1. For example, "0,1,0,..." means only picture 2 is unlocked.
@@ -381,10 +381,10 @@ public class PopupController : MonoBehaviour
 		
 		int starCount = 0;
 		
-		string[] schoolArray = GameDataManager.current.GetPlayerData().levelAchievementLine.Split(splitter1);
-		foreach (string scoolLevel in schoolArray)
+		string[] levelLines = GameDataManager.current.GetPlayerData().levelAchievementLine.Split(splitter1);
+		foreach (string levelLine in levelLines)
 		{
-			string[] units = scoolLevel.Split(splitter);
+			string[] units = levelLine.Split(splitter);
 			
 			foreach (string unit in units)
 			{

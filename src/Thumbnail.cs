@@ -47,6 +47,6 @@ public class Thumbnail : MonoBehaviour
 		}
 		else
 		
-		pop.functn(thumbnailID, frame, star, cat, earnMsg, starCountMsg, cat200Msg, galleyButton);
+		pop.ShowPopup(thumbnailID, frame, star, cat, earnMsg, starCountMsg, cat200Msg, galleyButton);
 	}
 }

@@ -88,11 +88,11 @@ public class ThumbnailController : MonoBehaviour
 		// each thumbnail.
 		pop = gameObject.GetComponent<PopupController>();
 		
-		string[] me = getGalleryImageStr.Split(spliter);
+		string[] galleryFlags = getGalleryImageStr.Split(spliter);
 		
 		// j runs from 0 to i+1 inclusive. With 15 flags this creates 17 cells: 15 pictures
 		// followed by 2 empty ones.
-		for(int i = me.Length, j = 0; j <= i+1; j++)
+		for(int i = galleryFlags.Length, j = 0; j <= i+1; j++)
 		{
 			GameObject tempGalleyThumbnail = NGUITools.AddChild(galleryGrid.gameObject, galleryThumbnail);
            	Thumbnail temp = tempGalleyThumbnail.GetComponent<Thumbnail>();
@@ -106,7 +106,7 @@ public class ThumbnailController : MonoBehaviour
 				temp.image.spriteName = thumbnail_ImageNames[j];
 				
 				
-				if(me[j] == "0")
+				if(galleryFlags[j] == "0")
 				{
 					temp.frame.spriteName = thumbnail_FrameName[1];
 					// Locked thumbnails get no button scale effect.

@@ -242,16 +242,16 @@ public class ZonsterPhysicsNodeMysteryBox : ZonsterPhysicsNode
     {
 		Vector3 position = trans.position;
         // The blast radius is 50 world units around the box.
-        Collider[] C = Physics.OverlapSphere(position, baseExplosionRadius);
+        Collider[] colliders = Physics.OverlapSphere(position, baseExplosionRadius);
         GameObject explosionGO = (GameObject)Instantiate(explosionSmoke, new Vector3(trans.position.x,trans.position.y,100.0f), Quaternion.identity);
-		AudioSource ass = explosionGO.AddComponent<AudioSource>();
-		ass.playOnAwake = true;
-		ass.loop = false;
-		ass.audio.volume = 0.2f;
-		ass.audio.clip = eightBallExplosionSound;
-		ass.audio.Play();
+		AudioSource explosionAudio = explosionGO.AddComponent<AudioSource>();
+		explosionAudio.playOnAwake = true;
+		explosionAudio.loop = false;
+		explosionAudio.audio.volume = 0.2f;
+		explosionAudio.audio.clip = eightBallExplosionSound;
+		explosionAudio.audio.Play();
 
-        foreach (Collider c in C)
+        foreach (Collider c in colliders)
         {
             // Only creatures with rigidbodies shrink; the box then destroys itself.
             if (c.rigidbody && c.gameObject.tag.Equals("tag_Zonster"))
